@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Pulses this button's scale while the EventSystem has it selected, plays the click sound when the

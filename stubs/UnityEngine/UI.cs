@@ -93,11 +93,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEngine.Rendering
-{
-    /* Only a using in GameMenuButtonsBehaviour names this namespace; this type lets that line compile. */
-    public enum Placeholder
-    {
-    }
-}
