@@ -10,8 +10,6 @@ public class MusicManagerBehaviour : MonoBehaviour
 
     private AudioSource musicSource;
 
-    private AudioClip[] musicClip;
-
     private string previousScene;
 
     private string currentScene;
