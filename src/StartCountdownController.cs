@@ -29,7 +29,7 @@ public class StartCountdownController : MonoBehaviour
 
     private float firstStagePercentage;
 
-    private bool startTime;
+    private bool countdownStarted;
 
     private float secondsPassed;
 
@@ -37,14 +37,14 @@ public class StartCountdownController : MonoBehaviour
 
     private bool countdownInitialized;
 
-    private float dt;
+    private float elapsedTime;
 
     /// <summary>
     /// Defaults are set in Awake so Start can clamp them before the first Update.
     /// </summary>
     void Awake()
     {
-        this.startTime = false;
+        this.countdownStarted = false;
         this.firstStagePercentage = 0.2f;
         this.scaleMultiplier = 2f;
         this.countdownInitialized = false;
@@ -52,7 +52,7 @@ public class StartCountdownController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        dt = 0f;
+        elapsedTime = 0f;
         this.scaleOrigin = Vector3.one;
         this.startCountdownText = GameObject.FindGameObjectWithTag("StartCountdown").GetComponent<Text>();
         this.mainPlayer = GameObject.FindGameObjectWithTag("Player");
@@ -60,7 +60,7 @@ public class StartCountdownController : MonoBehaviour
         this.countdownAudio = GetComponent<AudioSource>();
         this.countdownSound = Instantiate(Resources.Load("Sounds/StartCountdownSound")) as AudioClip;
         this.countdownAudio.clip = this.countdownSound;
-        this.startTime = true;
+        this.countdownStarted = true;
         this.startCountdownText.GetComponent<Transform>().localScale = this.scaleOrigin;
         this.secondsPassed = 0f;
         this.numberOfCyclesPassed = 0;
@@ -71,12 +71,13 @@ public class StartCountdownController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // dt counts the seconds since the first Update and alone decides which label is shown.
-        this.dt += Time.deltaTime;
-        if (this.startTime)
+        // elapsedTime counts the seconds since the first Update and alone decides which label is
+        // shown.
+        this.elapsedTime += Time.deltaTime;
+        if (this.countdownStarted)
         {
-            // startTime is never set back to false, so after 5 s startCountdown runs every frame.
-            // It clears the text and calls both start methods again each time.
+            // countdownStarted is never set back to false, so after 5 s startCountdown runs every
+            // frame. It clears the text and calls both start methods again each time.
             startCountdown();
         }
 
@@ -99,9 +100,9 @@ public class StartCountdownController : MonoBehaviour
                  * clamping it to a range between 0 and 1 as well.
                  */
                 this.secondsPassed += Time.deltaTime;
-                // secondsPassed is timed separately from dt and resets to 0 without carrying over
-                // any excess. Because of this, pulse boundaries can trail the label changes by a
-                // frame.
+                // secondsPassed is timed separately from elapsedTime and resets to 0 without
+                // carrying over any excess. Because of this, pulse boundaries can trail the label
+                // changes by a frame.
                 float timePercentage = Mathf.Clamp01(this.secondsPassed / StartCountdownController.cycleSeconds);
 
                 /* Stores an animation curve mathematical calculation. It should add some
@@ -156,12 +157,12 @@ public class StartCountdownController : MonoBehaviour
 
     private void startCountdown()
     {
-        if (this.dt >= 0f && this.dt < 1f)
+        if (this.elapsedTime >= 0f && this.elapsedTime < 1f)
         {
             this.startCountdownText.text = "READY ?";
         }
 
-        else if (this.dt >= 1f && this.dt < 2f)
+        else if (this.elapsedTime >= 1f && this.elapsedTime < 2f)
         {
             this.startCountdownText.text = "3";
             // The flag makes the sound start only once during the "3" window, instead of
@@ -174,17 +175,17 @@ public class StartCountdownController : MonoBehaviour
             }
         }
 
-        else if (this.dt >= 2f && this.dt < 3f)
+        else if (this.elapsedTime >= 2f && this.elapsedTime < 3f)
         {
             this.startCountdownText.text = "2";
         }
 
-        else if (this.dt >= 3f && this.dt < 4f)
+        else if (this.elapsedTime >= 3f && this.elapsedTime < 4f)
         {
             this.startCountdownText.text = "1";
         }
 
-        else if (this.dt >= 4f && this.dt < 5f)
+        else if (this.elapsedTime >= 4f && this.elapsedTime < 5f)
         {
             this.startCountdownText.text = "GO";
         }
