@@ -4,7 +4,7 @@ public class ShockwaveExplosionForceEffect : MonoBehaviour
 {
     private float radius = 35f;
     private float power = 1000f;
-    private float effectMultiplier = 3f;
+    private float upwardsModifier = 3f;
 
     // Start is called before the first frame update
     void Start()
@@ -33,7 +33,7 @@ public class ShockwaveExplosionForceEffect : MonoBehaviour
 
             if (rb != null)
             {
-                rb.AddExplosionForce(this.power, explosionPos, this.radius, this.effectMultiplier);
+                rb.AddExplosionForce(this.power, explosionPos, this.radius, this.upwardsModifier);
             }
         }
     }
