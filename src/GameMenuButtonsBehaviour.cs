@@ -22,7 +22,7 @@ public class GameMenuButtonsBehaviour : MonoBehaviour
     /* Origin scale used in the UnityEngine.UI button.*/
     public Vector3 scaleOrigin = Vector3.one;
     /* First stage percentage of the scaling effect that represents
-     * the time percentage until it will use the scaleMultipler. It 
+     * the time percentage until it will use the scaleMultiplier. It 
      * must contain a value between 0 and 1.
      */
     public float firstStagePercentage = 0.2f;
